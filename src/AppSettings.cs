@@ -28,6 +28,8 @@ namespace Obsalin
 
         private string filterUrls;
 
+        private TargetSite targetSite;
+
         public string PhoneFormat
         {
             get
@@ -184,6 +186,19 @@ namespace Obsalin
             }
         }
 
+        public TargetSite TargetSite
+        {
+            get
+            {
+                return this.targetSite;
+            }
+
+            set
+            {
+                this.targetSite = value;
+            }
+        }
+
         public AppSettings()
         {
             this.PhoneFormat = Module1.SERT("", 1181599541);
@@ -196,6 +211,7 @@ namespace Obsalin
             this.IntervalDetailMin = 1;
             this.IntervalDetailMax = 5;
             this.FilterUrls = Module1.SERT("", 1600470241);
+            this.TargetSite = new TargetSite { Name = "Encuentra24 Honduras", OpenCategory = new TargetAction { Name = "Open category" } };
         }
     }
 }

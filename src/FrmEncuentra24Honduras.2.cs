@@ -1,7 +1,6 @@
 using Mapster;
 using Newtonsoft.Json;
 using Obsalin.Block.Module;
-using Serenity;
 using Sunny.UI;
 using System;
 using System.Linq;
@@ -16,7 +15,7 @@ namespace Obsalin
         private async void ScrapeTask()
         {
             int step = 0;
-            Session.LastProcess = global::Module1.SERT("סּﭣﭲ\uFB42ﭣﭲﭧﭯﭪ", 1763244806);
+            Session.LastProcess = FixedHexValue36();
             string targetLink = "";
 
             async Task WaitDetailIntervalAsync()

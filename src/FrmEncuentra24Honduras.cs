@@ -1,11 +1,195 @@
 using Microsoft.Web.WebView2.Core;
+using Newtonsoft.Json;
+using Obsalin.Block.Module;
 using Obsalin.Shared;
 using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using WebView2.DevTools.Dom;
 
 namespace Obsalin;
 
 public partial class FrmEncuentra24Honduras : FrmWithCallBack
 {
+    private AppSession Session;
+    private DevToolsContext Driver;
+    private int waitingSeconds;
+
+    public FrmEncuentra24Honduras()
+    {
+        InitializeComponent();
+        Text = ToolName = "Encuentra24 Honduras";
+    }
+
+    private Encuentra24HondurasConfig Config => Encuentra24HondurasConfig.Current;
+
+    private string SessionFile => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Account.Code + ".session.json");
+
+    private void FrmEncuentra24Honduras_Load(object sender, EventArgs e)
+    {
+        Session = File.Exists(SessionFile)
+            ? JsonConvert.DeserializeObject<AppSession>(File.ReadAllText(SessionFile))
+            : new AppSession(Account.Code, Account.Name, new AppSettings());
+        Session.Results.ForEach(Result.AddData);
+        Category.Items.AddRange(Config.Categories.Keys.ToArray());
+        Category.SelectedIndex = Math.Max(0, Category.FindStringExact(Session.Category));
+        LimitResults.Value = Session.TargetLimit;
+        BtnOtherOptions.Text = ScrapeMessages.Current.Options;
+        Driver = new DevToolsContext(Browser.WebView.CoreWebView2);
+        ApplyFilterUrls();
+        // Idle first; ApplyStoppedState then resumes a session saved in the detail stage.
+        ApplyRunningState();
+        ApplyStoppedState();
+    }
+
+    private void BtnProses_Click(object sender, EventArgs e)
+    {
+        if (Session.IsProcessing)
+        {
+            StopScrape();
+            return;
+        }
+        Session.Category = Category.Text;
+        Session.TargetLimit = (int)LimitResults.Value;
+        Session.Targets.Clear();
+        Session.Page = 1;
+        Session.LastProcess = "";
+        Session.IsProcessing = true;
+        Category.Enabled = LimitResults.Enabled = SaveToList.Enabled = BtnOtherOptions.Enabled = BtnActions.Enabled = false;
+        BtnProses.Text = ScrapeMessages.Current.Stop;
+        timerSaveSetting.Enabled = true;
+        OpenCategory();
+    }
+
+    /// <summary>The list stage: the category's ads become targets, up to the limit, page by page.</summary>
+    private async void OpenCategory()
+    {
+        try
+        {
+            await Browser.NavigateAndWaitAsync(Config.Categories[Session.Category], 30000);
+            await WaitAsync(Session.Settings.IntervalListMin, Session.Settings.IntervalListMax);
+            while (Session.IsProcessing)
+            {
+                foreach (var ad in await Driver.XPathAsync(Config.List_Element))
+                {
+                    if (Session.Targets.Count < Session.TargetLimit)
+                    {
+                        Session.Targets.Add(new LeadTarget
+                        {
+                            Url = await ad.EvaluateFunctionAsync<string>(ScriptConst.GetLocationHref, ad),
+                            Name = await ad.EvaluateFunctionAsync<string>(ScriptConst.GetTextTrim, ad),
+                        });
+                    }
+                }
+                AddLog($"{Session.Category} {Session.Page}: {Session.Targets.Count}/{Session.TargetLimit}", "Info", true);
+                var next = await WebView2Helper.FindElementSafe(Driver, Config.NextPage_Element, true);
+                if (Session.Targets.Count >= Session.TargetLimit || next == null)
+                {
+                    break;
+                }
+                await WaitAsync(Session.Settings.IntervalNextPageMin, Session.Settings.IntervalNextPageMax);
+                if (!Session.IsProcessing)
+                {
+                    return;
+                }
+                Session.Page++;
+                await Browser.NavigateAndWaitAsync(await next.EvaluateFunctionAsync<string>(ScriptConst.GetLocationHref, next), 30000);
+            }
+            if (Session.IsProcessing)
+            {
+                Session.LastProcess = FixedHexValue36();
+                ApplyStoppedState();
+            }
+        }
+        catch (Exception ex)
+        {
+            AddLog(ex.Message, "Error", true);
+            StopScrape();
+        }
+    }
+
+    private Task WaitAsync(int min, int max)
+    {
+        int seconds = new RandomGenerator().RandomNumber(min, max);
+        ShowWaiting(seconds);
+        return Task.Delay(seconds * 1000);
+    }
+
+    private void GetDetail()
+    {
+        ScrapeTask();
+    }
+
+    private void StopScrape()
+    {
+        HideWaitingIndicator();
+        ApplyRunningState();
+    }
+
+    private void SaveSession(bool showLog)
+    {
+        Session.SetData(Result.Datas, Session.Logs);
+        File.WriteAllText(SessionFile, JsonConvert.SerializeObject(Session, Formatting.Indented));
+        if (showLog)
+        {
+            AddLog(SessionFile, "Info", true);
+        }
+    }
+
+    private void AddLog(string message, string type, bool show)
+    {
+        var log = new Log { Date = DateTime.Now, Type = type, Message = message };
+        Session.Logs.Add(log);
+        if (show)
+        {
+            LogList.Items.Insert(0, $"{log.Date:HH:mm:ss} [{type}] {message}");
+        }
+    }
+
+    private void ShowWaiting(int seconds)
+    {
+        waitingSeconds = seconds;
+        Waiting.Text = seconds + " " + ScrapeMessages.Current.Seconds;
+        Waiting.Visible = true;
+        TimerWaiting.Start();
+    }
+
+    private void TimerWaiting_Tick(object sender, EventArgs e)
+    {
+        if (--waitingSeconds <= 0)
+        {
+            HideWaitingIndicator();
+        }
+        Waiting.Text = waitingSeconds + " " + ScrapeMessages.Current.Seconds;
+    }
+
+    private void timerSaveSetting_Tick(object sender, EventArgs e)
+    {
+        if (Session.IsProcessing)
+        {
+            SaveSession(false);
+        }
+    }
+
+    private void ShowSuccessDialog(string message, bool isSuccess)
+    {
+        MessageBox.Show(this, message, ToolName, MessageBoxButtons.OK, isSuccess ? MessageBoxIcon.Information : MessageBoxIcon.Warning);
+    }
+
+    private void BtnOtherOptions_Click(object sender, EventArgs e)
+    {
+        using (var frm = new FrmEncuentra24HondurasSetting(Session))
+        {
+            if (frm.ShowDialog(this) == DialogResult.OK)
+            {
+                SaveSession(true);
+                ApplyFilterUrls();
+            }
+        }
+    }
+
     private void ApplyStoppedState()
     {
         BtnContinue.Visible = false;

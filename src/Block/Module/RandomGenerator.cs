@@ -1,0 +1,17 @@
+using System;
+
+namespace Obsalin.Block.Module;
+
+public class RandomGenerator
+{
+    private static readonly Random Random = new Random();
+
+    /// <summary>A random number from min to max, both included.</summary>
+    public int RandomNumber(int min, int max)
+    {
+        lock (Random)
+        {
+            return Random.Next(min, max + 1);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Obsalin;
+
+public class Log
+{
+    public DateTime Date { get; set; }
+    public string Type { get; set; }
+    public string Message { get; set; }
+}

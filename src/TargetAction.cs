@@ -1,0 +1,6 @@
+namespace Obsalin;
+
+public class TargetAction
+{
+    public string Name { get; set; }
+}

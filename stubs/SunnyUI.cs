@@ -1,0 +1,34 @@
+// Stand-in for Sunny.UI, which no registry here serves: each control is the plain WinForms one,
+// and UIEditForm is a Form with OK and Cancel buttons.
+using System.Windows.Forms;
+
+namespace Sunny.UI
+{
+    public class UIEditForm : Form
+    {
+        protected Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK };
+        protected Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+
+        public UIEditForm()
+        {
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
+            btnOK.Name = "btnOK";
+            buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
+            Controls.Add(buttons);
+            AcceptButton = btnOK;
+            CancelButton = btnCancel;
+        }
+    }
+
+    public class UITabControl : TabControl { }
+
+    public class UITextBox : TextBox { }
+
+    public class UILabel : Label { }
+
+    public class UISymbolButton : Button { }
+
+    public class UICheckBox : CheckBox { }
+
+    public class UIComboBox : ComboBox { }
+}
