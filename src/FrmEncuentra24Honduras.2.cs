@@ -263,6 +263,7 @@ namespace Obsalin
             catch (Exception ex)
             {
                 AddLog(string.Format(Config.NavigateToTargetDetailFailed, step, ex.Message), global::Module1.SERT("ΗΠΠνΠ", 17040338), true);
+                StopScrape();
             }
         }
     }

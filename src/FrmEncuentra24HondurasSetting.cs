@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using AngleSharp;
+using Mapster;
 using Sunny.UI;
 
 namespace Obsalin
@@ -95,6 +96,7 @@ namespace Obsalin
         private void btnOK_Click(object sender, EventArgs e)
         {
             int id = 0;
+            var before = this.Session.Settings.Adapt<AppSettings>();
             try
             {
                 id = 1;
@@ -147,6 +149,9 @@ namespace Obsalin
             catch (Exception ex)
             {
                 App.Debug("FrmFacebookSetting.btnOK_Click: " + id + ", message=" + ex.Message, "굈굯굧굮");
+                before.Adapt(this.Session.Settings);
+                this.DialogResult = DialogResult.None;
+                MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -187,7 +192,7 @@ namespace Obsalin
             this.LblOptions.Text = ct.Options;
             this.IsSaveOnlyHasPhone.Text = ct.IsSaveOnlyHasPhone;
             this.LblInterval.Text = ct.Interval;
-            this.LblIntervalList.Text = ct.GetDetail;
+            this.LblIntervalList.Text = ct.GetList;
             this.LblIntervalNextPage.Text = ct.NextPage;
             this.LblIntervalDetail.Text = ct.GetDetail;
             this.LblSecond1.Text = ct.Seconds;

@@ -4,6 +4,7 @@ public class ScrapeMessages : BaseConfig<ScrapeMessages>
 {
     public string Start { get; set; } = "Start";
     public string Stop { get; set; } = "Stop";
+    public string GetList { get; set; } = "Get list";
     public string GetDetail { get; set; } = "Get detail";
     public string DetailDataNotFound { get; set; } = "Detail data not found";
     public string LinkToUserNotFound { get; set; } = "Link to the seller not found";

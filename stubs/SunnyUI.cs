@@ -6,7 +6,7 @@ namespace Sunny.UI
 {
     public class UIEditForm : Form
     {
-        protected Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK };
+        protected Button btnOK = new OkButton { Text = "OK" };
         protected Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
 
         public UIEditForm()
@@ -17,6 +17,21 @@ namespace Sunny.UI
             Controls.Add(buttons);
             AcceptButton = btnOK;
             CancelButton = btnCancel;
+        }
+
+        // As on Windows, an OK handler that sets DialogResult back to None keeps the dialog open;
+        // Mono would close it as soon as the button set OK, so the result is applied after the handlers.
+        public new DialogResult DialogResult { get; set; }
+
+        private class OkButton : Button
+        {
+            protected override void OnClick(System.EventArgs e)
+            {
+                var form = (UIEditForm)FindForm();
+                form.DialogResult = DialogResult.OK;
+                base.OnClick(e);
+                ((Form)form).DialogResult = form.DialogResult;
+            }
         }
     }
 

@@ -22,6 +22,9 @@ public class CollectingTests : FormDriver
         Assert.Contains("Get detail 2/3: Anuncio 2", lines[lines.Length - 5]);
         Assert.Contains("Get detail 3/3: Anuncio 3", lines[1]);
         Assert.Contains("Step 6 failed", lines[0]);
+        // The error ends the run as Stop would: idle, with the session saved as no longer processing.
+        Assert.Equal("Start", Find<Button>(Tool, "BtnProses").Text);
+        Assert.False(SavedSession().IsProcessing);
         Assert.Equal("Encuentra24 Honduras - Open category - Encuentra24 Honduras", Find<Label>(Menu, "LblAction").Text);
     }
 

@@ -20,6 +20,10 @@ public class SettingsTests : FormDriver
                 timer.Stop();
                 use(dialog);
                 Find<Button>(dialog, "btnOK").PerformClick();
+                if (dialog.DialogResult == DialogResult.None)
+                {
+                    dialog.Close();
+                }
             }
         };
         timer.Start();
@@ -54,13 +58,26 @@ public class SettingsTests : FormDriver
     }
 
     [Fact]
-    public void ResetPutsTheDefaultsBackAndANonNumberGoesToTheDebugLog()
+    public void ResetPutsTheDefaultsBackAndANonNumberIsRefusedWithTheSettingsKept()
     {
         SaveSession(s => { });
         OpenTool();
         var debugLog = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "debug.log");
         File.Delete(debugLog);
-        string afterReset = null;
+        string afterReset = null, shownAgain = null;
+        var warned = false;
+        var closer = new Timer { Interval = 50 };
+        closer.Tick += (s, e) =>
+        {
+            var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+            if (box != null)
+            {
+                closer.Stop();
+                warned = true;
+                box.Close();
+            }
+        };
+        closer.Start();
 
         WithOptionsDialog(dialog =>
         {
@@ -68,9 +85,12 @@ public class SettingsTests : FormDriver
             afterReset = Find<TextBox>(dialog, "IntervalListMax").Text;
             Find<TextBox>(dialog, "IntervalNextPageMin").Text = "two";
         });
+        WithOptionsDialog(dialog => shownAgain = Find<TextBox>(dialog, "IntervalListMax").Text);
 
         Assert.Equal("5", afterReset);
         Assert.Contains("btnOK_Click: 3", File.ReadAllText(debugLog));
-        Assert.Equal(5, SavedSession().Settings.IntervalListMax);
+        // OK kept the dialog open with a warning and took none of its values, though IntervalListMax comes first.
+        Assert.True(warned);
+        Assert.Equal("0", shownAgain);
     }
 }
