@@ -1,7 +1,6 @@
 using Mapster;
 using Newtonsoft.Json;
 using Obsalin.Block.Module;
-using Sunny.UI;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -48,7 +47,7 @@ namespace Obsalin
                     var lead = target.Adapt<Lead>();
                     index++;
                     targetLink = lead.Url;
-                    AddLog(string.Format(Config.NavigateToDetailPage, BaseConfig<ScrapeMessages>.Current.GetDetail, index, total, lead.Name), global::Module1.SERT("Ⓔ⒝⒕⒜", 1032201459), true);
+                    AddLog(string.Format(Config.NavigateToDetailPage, ScrapeMessages.Current.GetDetail, index, total, lead.Name), Module1.SERT("Ⓔ⒝⒕⒜", 1032201459), true);
                     await Browser.NavigateAndWaitAsync(lead.Url, 30000);
                     await Task.Delay(500);
                     if (!Session.IsProcessing)
@@ -56,10 +55,10 @@ namespace Obsalin
                         return;
                     }
                     step = 5;
-                    var emptySearchNode = await WebView2Helper.FindElementSafe(Driver, global::Module1.SERT("ၼၼ်ှဴဈဓူဿဲဠဠၮၴ်ှဲဴံၧၣၧၴဎ", 648548435), true);
+                    var emptySearchNode = await WebView2Helper.FindElementSafe(Driver, Module1.SERT("ၼၼ်ှဴဈဓူဿဲဠဠၮၴ်ှဲဴံၧၣၧၴဎ", 648548435), true);
                     if (emptySearchNode != null)
                     {
-                        AddLog(string.Format(global::Module1.SERT("", 1664534435), step, lead.Url, BaseConfig<ScrapeMessages>.Current.DetailDataNotFound), global::Module1.SERT("ẔẢằậ", 1273634499), true);
+                        AddLog(string.Format(Module1.SERT("", 1664534435), step, lead.Url, ScrapeMessages.Current.DetailDataNotFound), Module1.SERT("ẔẢằậ", 1273634499), true);
                         Session.Targets.RemoveAll(x => x.Url == lead.Url);
                         await WaitDetailIntervalAsync();
                         continue;
@@ -69,22 +68,22 @@ namespace Obsalin
                     var userLinkNode = await WebView2Helper.FindElementSafe(Driver, Config.Username_Element, true);
                     if (userLinkNode != null)
                     {
-                        userLink = await userLinkNode.EvaluateFunctionAsync<string>(global::Module1.SERT("", 496548245), userLinkNode);
+                        userLink = await userLinkNode.EvaluateFunctionAsync<string>(Module1.SERT("", 496548245), userLinkNode);
                     }
                     step = 7;
                     if (string.IsNullOrEmpty(userLink))
                     {
-                        AddLog(string.Format(global::Module1.SERT("", 1175348963), step, lead.Url, BaseConfig<ScrapeMessages>.Current.LinkToUserNotFound), global::Module1.SERT("嚫嚜嚜嚁嚜", 1551652590), true);
+                        AddLog(string.Format(Module1.SERT("", 1175348963), step, lead.Url, ScrapeMessages.Current.LinkToUserNotFound), Module1.SERT("嚫嚜嚜嚁嚜", 1551652590), true);
                         Session.Targets.RemoveAll(x => x.Url == lead.Url);
                         await WaitDetailIntervalAsync();
                         continue;
                     }
                     step = 8;
-                    lead.ExtId = userLink.Split(global::Module1.SERT("鸅", 1282055722), StringSplitOptions.None).LastOrDefault();
+                    lead.ExtId = userLink.Split(Module1.SERT("鸅", 1282055722), StringSplitOptions.None).LastOrDefault();
                     var duplicate = Result.Datas.Where(x => x.ExtId == lead.ExtId).FirstOrDefault();
                     if (duplicate != null)
                     {
-                        AddLog(string.Format(global::Module1.SERT("⛽⛟⛎⛾⛟⛎⛛⛓⛖⚚⛉⛎⛟⛊⚚⛁⚊⛇⚚⚀⚚⛁⚋⛇⚚⚗⚚⛁⚈⛇", 1269573306), step, lead.Url, BaseConfig<ScrapeMessages>.Current.DuplicateData), global::Module1.SERT("泯泈泀泉", 333147302), true);
+                        AddLog(string.Format(Module1.SERT("⛽⛟⛎⛾⛟⛎⛛⛓⛖⚚⛉⛎⛟⛊⚚⛁⚊⛇⚚⚀⚚⛁⚋⛇⚚⚗⚚⛁⚈⛇", 1269573306), step, lead.Url, ScrapeMessages.Current.DuplicateData), Module1.SERT("泯泈泀泉", 333147302), true);
                         Session.Targets.RemoveAll(x => x.Url == lead.Url);
                         await WaitDetailIntervalAsync();
                         continue;
@@ -92,7 +91,7 @@ namespace Obsalin
                     var NameSection = await WebView2Helper.FindElementSafe(Driver, Config.Name_Element, true);
                     if (NameSection != null)
                     {
-                        lead.Website = await NameSection.EvaluateFunctionAsync<string>(global::Module1.SERT("ᯮ᮫᮶᮵᮫ᯮᮥᯣ\u1BF9ᯮᯭ", 674306955), NameSection);
+                        lead.Website = await NameSection.EvaluateFunctionAsync<string>(Module1.SERT("ᯮ᮫᮶᮵᮫ᯮᮥᯣ\u1BF9ᯮᯭ", 674306955), NameSection);
                     }
                     step = 9;
                     var photoImg = await WebView2Helper.FindElementSafe(Driver, Config.Photo_Element, true);
@@ -101,7 +100,7 @@ namespace Obsalin
                         lead.Photo = await photoImg.EvaluateFunctionAsync<string>(ScriptConst.GetImageSrc, photoImg);
                     }
                     step = 10;
-                    var link = await WebView2Helper.FindElementSafe(Driver, global::Module1.SERT("☳☳♯♬♽♲♇♜♿♰♽♯♯☡☻♩♯♹♮☱♲♽♱♹☻♁", 2084709916), true);
+                    var link = await WebView2Helper.FindElementSafe(Driver, Module1.SERT("☳☳♯♬♽♲♇♜♿♰♽♯♯☡☻♩♯♹♮☱♲♽♱♹☻♁", 2084709916), true);
                     if (link != null)
                     {
                         lead.Name = await link.EvaluateFunctionAsync<string>(ScriptConst.GetTextHref, link);
@@ -114,42 +113,42 @@ namespace Obsalin
                         string link_phone = await phoneNode.EvaluateFunctionAsync<string>("ele => ele.href", phoneNode);
                         link_phone = link_phone.ReplaceByEmpty(new[]
                         {
-                            global::Module1.SERT("⟌", 51455969),
-                            global::Module1.SERT("砷", 1526888476),
-                            global::Module1.SERT("嘙", 1204639289),
-                            global::Module1.SERT("᳡", 163847369),
-                            global::Module1.SERT("䈀", 298271273),
-                            global::Module1.SERT("㵆", 1538014568),
-                            global::Module1.SERT("", 297640873)
+                            Module1.SERT("⟌", 51455969),
+                            Module1.SERT("砷", 1526888476),
+                            Module1.SERT("嘙", 1204639289),
+                            Module1.SERT("᳡", 163847369),
+                            Module1.SERT("䈀", 298271273),
+                            Module1.SERT("㵆", 1538014568),
+                            Module1.SERT("", 297640873)
                         });
-                        string phonePrefix = StringHelper.GetBetween(Session.Settings.PhoneFormat, global::Module1.SERT("덤", 1523692367), global::Module1.SERT("ꮪ", 1458809731));
+                        string phonePrefix = StringHelper.GetBetween(Session.Settings.PhoneFormat, Module1.SERT("덤", 1523692367), Module1.SERT("ꮪ", 1458809731));
                         var phoneRegex = new Regex(Regex.Escape(phonePrefix ?? ""));
                         if (!string.IsNullOrEmpty(link_phone))
                         {
-                            lead.Phone = phoneRegex.Replace(link_phone, global::Module1.SERT("暺", 1626236554), 1);
+                            lead.Phone = phoneRegex.Replace(link_phone, Module1.SERT("暺", 1626236554), 1);
                         }
                     }
                     step = 12;
-                    var secondPhoneNode = await WebView2Helper.FindElementSafe(Driver, global::Module1.SERT("ેેછઘઉઆળઋઇઆજઉઁઆછીનઋ\u0A84ઉછછૄ\u0ACFઋઍ\u0A84\u0A84ઘ\u0A80ઇઆઍૈઁઋઇઆૈઁઋઇઆૅઋઉ\u0A84\u0A84ૅઅઇઊઁ\u0A84ઍ\u0ACFુવ", 1934822120), true);
+                    var secondPhoneNode = await WebView2Helper.FindElementSafe(Driver, Module1.SERT("ેેછઘઉઆળઋઇઆજઉઁઆછીનઋ\u0A84ઉછછૄ\u0ACFઋઍ\u0A84\u0A84ઘ\u0A80ઇઆઍૈઁઋઇઆૈઁઋઇઆૅઋઉ\u0A84\u0A84ૅઅઇઊઁ\u0A84ઍ\u0ACFુવ", 1934822120), true);
                     if (secondPhoneNode != null)
                     {
                         await secondPhoneNode.ScrollIntoViewIfNeededAsync();
-                        string secondPhone = await secondPhoneNode.EvaluateFunctionAsync<string>(global::Module1.SERT("", 720998823), secondPhoneNode);
+                        string secondPhone = await secondPhoneNode.EvaluateFunctionAsync<string>(Module1.SERT("", 720998823), secondPhoneNode);
                         secondPhone = secondPhone.ReplaceByEmpty(new[]
                         {
-                            global::Module1.SERT("蒟", 439780530),
-                            global::Module1.SERT("\uFE6F", 494468676),
-                            global::Module1.SERT("肿", 1046773919),
-                            global::Module1.SERT("鬍", 916495141),
-                            global::Module1.SERT("漢", 1523120750),
-                            global::Module1.SERT("㣴", 1127102682),
-                            global::Module1.SERT("", 1687166073)
+                            Module1.SERT("蒟", 439780530),
+                            Module1.SERT("\uFE6F", 494468676),
+                            Module1.SERT("肿", 1046773919),
+                            Module1.SERT("鬍", 916495141),
+                            Module1.SERT("漢", 1523120750),
+                            Module1.SERT("㣴", 1127102682),
+                            Module1.SERT("", 1687166073)
                         });
-                        string secondPhonePrefix = StringHelper.GetBetween(Session.Settings.PhoneFormat, global::Module1.SERT("繝", 1479900790), global::Module1.SERT("ࢁ", 863111336));
+                        string secondPhonePrefix = StringHelper.GetBetween(Session.Settings.PhoneFormat, Module1.SERT("繝", 1479900790), Module1.SERT("ࢁ", 863111336));
                         var secondPhoneRegex = new Regex(Regex.Escape(secondPhonePrefix ?? ""));
                         if (!string.IsNullOrEmpty(secondPhone))
                         {
-                            secondPhone = secondPhoneRegex.Replace(secondPhone, global::Module1.SERT("\uE4D2", 98493666), 1);
+                            secondPhone = secondPhoneRegex.Replace(secondPhone, Module1.SERT("\uE4D2", 98493666), 1);
                             if (!string.IsNullOrEmpty(secondPhone))
                             {
                                 if (!secondPhone.Contains(lead.Phone))
@@ -165,55 +164,55 @@ namespace Obsalin
                     }
                     step = 13;
                     await Browser.NavigateAndWaitAsync(userLink, 30000);
-                    await WebView2Helper.WaitElementSafe(Driver, global::Module1.SERT("ﯯﯯﮤﮩ﮶ﮛﮣﮯﮮ﮴ﮡﮩﮮ﮳ﯨﮀﮣﮬﮡ﮳﮳ﯬﯧﮰ﮲ﮯﮦﮩﮬﮥﯭﮢﮯ﮸ﯧﯩﮝ", 776010688), true, 30000);
+                    await WebView2Helper.WaitElementSafe(Driver, Module1.SERT("ﯯﯯﮤﮩ﮶ﮛﮣﮯﮮ﮴ﮡﮩﮮ﮳ﯨﮀﮣﮬﮡ﮳﮳ﯬﯧﮰ﮲ﮯﮦﮩﮬﮥﯭﮢﮯ﮸ﯧﯩﮝ", 776010688), true, 30000);
                     var starNode = await WebView2Helper.FindElementSafe(Driver, Config.Star_Element, true);
                     if (starNode != null)
                     {
-                        lead.Rating = await starNode.EvaluateFunctionAsync<string>(global::Module1.SERT("", 892690814), starNode);
+                        lead.Rating = await starNode.EvaluateFunctionAsync<string>(Module1.SERT("", 892690814), starNode);
                     }
                     step = 14;
                     var MapNode = await WebView2Helper.FindElementSafe(Driver, Config.Map_Element, true);
                     if (MapNode != null)
                     {
                         string link_loc = await MapNode.EvaluateFunctionAsync<string>(ScriptConst.GetLocationHref, MapNode);
-                        link_loc = StringHelper.GetBetween(link_loc, global::Module1.SERT("ㅪㄽㅱ", 1507340620), global::Module1.SERT("鎲鏮", 611554196));
-                        lead.Longitude = link_loc.Split(global::Module1.SERT("玒", 1376023486), StringSplitOptions.None).LastOrDefault();
-                        lead.Latitude = link_loc.Split(global::Module1.SERT("覟", 100108723), StringSplitOptions.None).FirstOrDefault();
+                        link_loc = StringHelper.GetBetween(link_loc, Module1.SERT("ㅪㄽㅱ", 1507340620), Module1.SERT("鎲鏮", 611554196));
+                        lead.Longitude = link_loc.Split(Module1.SERT("玒", 1376023486), StringSplitOptions.None).LastOrDefault();
+                        lead.Latitude = link_loc.Split(Module1.SERT("覟", 100108723), StringSplitOptions.None).FirstOrDefault();
                     }
                     step = 15;
                     var AddressNode = await WebView2Helper.FindElementSafe(Driver, Config.Address_Element, true);
                     if (AddressNode != null)
                     {
                         string temp_string = await AddressNode.EvaluateFunctionAsync<string>(ScriptConst.GetTextTrim, AddressNode);
-                        temp_string = temp_string.Replace(global::Module1.SERT("\uEEB3", 1694297785), global::Module1.SERT("齲", 1592237906)).Trim();
+                        temp_string = temp_string.Replace(Module1.SERT("\uEEB3", 1694297785), Module1.SERT("齲", 1592237906)).Trim();
                         lead.Address = temp_string;
                     }
                     step = 16;
                     var ScrollElementOpenHour = await WebView2Helper.FindElementSafe(Driver, Config.Scroll_Area_Element, true);
                     if (ScrollElementOpenHour != null)
                     {
-                        string openHours = await ScrollElementOpenHour.EvaluateFunctionAsync<string>(global::Module1.SERT("⺔⻑⻌⻏⻑⺔⻟⺘⺟⺟⺔⺃⺥⺔⺉⺅", 1838427889), ScrollElementOpenHour);
-                        openHours = openHours.Replace(global::Module1.SERT("㸖", 567098911), global::Module1.SERT("ﹸ", 561970768)).Replace(global::Module1.SERT("\uEEA5", 116321967), global::Module1.SERT("喏", 1640125862));
-                        openHours = openHours + global::Module1.SERT("䱧", 168447054);
+                        string openHours = await ScrollElementOpenHour.EvaluateFunctionAsync<string>(Module1.SERT("⺔⻑⻌⻏⻑⺔⻟⺘⺟⺟⺔⺃⺥⺔⺉⺅", 1838427889), ScrollElementOpenHour);
+                        openHours = openHours.Replace(Module1.SERT("㸖", 567098911), Module1.SERT("ﹸ", 561970768)).Replace(Module1.SERT("\uEEA5", 116321967), Module1.SERT("喏", 1640125862));
+                        openHours = openHours + Module1.SERT("䱧", 168447054);
                         lead.OpenHours = openHours;
                     }
                     step = 17;
                     if (MapNode == null)
                     {
-                        var locationLinkNode = await WebView2Helper.FindElementSafe(Driver, global::Module1.SERT("⼴⼴⽷⽲⼴⽺⽀⽸⽴⽵⽯⽺⽲⽵⽨⼳⽛⽳⽩⽾⽽⼷⼼⽯⽺⽹⼴⽶⽺⽫⼼⼲⽆", 587738907), true);
+                        var locationLinkNode = await WebView2Helper.FindElementSafe(Driver, Module1.SERT("⼴⼴⽷⽲⼴⽺⽀⽸⽴⽵⽯⽺⽲⽵⽨⼳⽛⽳⽩⽾⽽⼷⼼⽯⽺⽹⼴⽶⽺⽫⼼⼲⽆", 587738907), true);
                         if (locationLinkNode != null)
                         {
                             step = 18;
                             await Browser.NavigateAndWaitAsync(userLink + Config.OpenTimeAfter, 30000);
-                            await WebView2Helper.WaitElementSafe(Driver, global::Module1.SERT("᳠᳠ᲫᲦᲹᲔ\u1C8FᲦᲫᳲ᳨ᲢᲮᲿ᳨Გ", 1053039823), true, 30000);
+                            await WebView2Helper.WaitElementSafe(Driver, Module1.SERT("᳠᳠ᲫᲦᲹᲔ\u1C8FᲦᲫᳲ᳨ᲢᲮᲿ᳨Გ", 1053039823), true, 30000);
                             var textNodeAddress = await WebView2Helper.FindElementSafe(Driver, "", true);
                             if (textNodeAddress != null)
                             {
-                                string link_temp_location = await textNodeAddress.EvaluateFunctionAsync<string>(global::Module1.SERT("", 1293573494), textNodeAddress);
+                                string link_temp_location = await textNodeAddress.EvaluateFunctionAsync<string>(Module1.SERT("", 1293573494), textNodeAddress);
                                 lead.Location = link_temp_location;
-                                link_temp_location = StringHelper.GetBetween(link_temp_location, global::Module1.SERT("൞\u0D0D\u0D0D൜", 412290401), global::Module1.SERT("檇櫛", 1055353505));
-                                lead.Longitude = link_temp_location.Split(global::Module1.SERT("텙", 183947637), StringSplitOptions.None).LastOrDefault();
-                                lead.Latitude = link_temp_location.Split(global::Module1.SERT("릓", 1088076223), StringSplitOptions.None).FirstOrDefault();
+                                link_temp_location = StringHelper.GetBetween(link_temp_location, Module1.SERT("൞\u0D0D\u0D0D൜", 412290401), Module1.SERT("檇櫛", 1055353505));
+                                lead.Longitude = link_temp_location.Split(Module1.SERT("텙", 183947637), StringSplitOptions.None).LastOrDefault();
+                                lead.Latitude = link_temp_location.Split(Module1.SERT("릓", 1088076223), StringSplitOptions.None).FirstOrDefault();
                             }
                         }
                     }
@@ -230,7 +229,7 @@ namespace Obsalin
                     step = 21;
                     if (Session.IsDebug)
                     {
-                        AddLog(JsonConvert.SerializeObject(lead), global::Module1.SERT("ྋྫྷྤྭ", 203427778), true);
+                        AddLog(JsonConvert.SerializeObject(lead), Module1.SERT("ྋྫྷྤྭ", 203427778), true);
                     }
                     if (!Session.IsProcessing)
                     {
@@ -256,13 +255,13 @@ namespace Obsalin
                 }
                 step = 25;
                 Browser.WebView.CoreWebView2.Navigate(targetLink);
-                string completedMessage = BaseConfig<ScrapeMessages>.Current.Completed.Replace(global::Module1.SERT("", 2075605287), ToolName);
-                AddLog(completedMessage, global::Module1.SERT("毵毒毚毓", 1923836860), true);
+                string completedMessage = ScrapeMessages.Current.Completed.Replace(Module1.SERT("", 2075605287), ToolName);
+                AddLog(completedMessage, Module1.SERT("毵毒毚毓", 1923836860), true);
                 ShowSuccessDialog(completedMessage, true);
             }
             catch (Exception ex)
             {
-                AddLog(string.Format(Config.NavigateToTargetDetailFailed, step, ex.Message), global::Module1.SERT("ΗΠΠνΠ", 17040338), true);
+                AddLog(string.Format(Config.NavigateToTargetDetailFailed, step, ex.Message), Module1.SERT("ΗΠΠνΠ", 17040338), true);
                 StopScrape();
             }
         }
