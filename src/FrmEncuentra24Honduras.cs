@@ -39,9 +39,9 @@ public partial class FrmEncuentra24Honduras : FrmWithCallBack
         BtnOtherOptions.Text = ScrapeMessages.Current.Options;
         Driver = new DevToolsContext(Browser.WebView.CoreWebView2);
         ApplyFilterUrls();
-        // Idle first; ApplyStoppedState then resumes a session saved in the detail stage.
-        ApplyRunningState();
-        ApplyStoppedState();
+        // Idle first; ContinueDetailStage then resumes a session saved in the detail stage.
+        ApplyIdleState();
+        ContinueDetailStage();
     }
 
     private void BtnProses_Click(object sender, EventArgs e)
@@ -100,7 +100,7 @@ public partial class FrmEncuentra24Honduras : FrmWithCallBack
             if (Session.IsProcessing)
             {
                 Session.LastProcess = FixedHexValue36();
-                ApplyStoppedState();
+                ContinueDetailStage();
             }
         }
         catch (Exception ex)
@@ -125,7 +125,7 @@ public partial class FrmEncuentra24Honduras : FrmWithCallBack
     private void StopScrape()
     {
         HideWaitingIndicator();
-        ApplyRunningState();
+        ApplyIdleState();
     }
 
     private void SaveSession(bool showLog)
@@ -190,7 +190,7 @@ public partial class FrmEncuentra24Honduras : FrmWithCallBack
         }
     }
 
-    private void ApplyStoppedState()
+    private void ContinueDetailStage()
     {
         BtnContinue.Visible = false;
 
@@ -233,7 +233,7 @@ public partial class FrmEncuentra24Honduras : FrmWithCallBack
         }
     }
 
-    private void ApplyRunningState()
+    private void ApplyIdleState()
     {
         Session.IsStopScroll = true;
         Session.IsProcessing = false;
