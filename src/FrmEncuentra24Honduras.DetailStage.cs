@@ -14,7 +14,7 @@ namespace Obsalin
         private async void ScrapeTask()
         {
             int step = 0;
-            Session.LastProcess = FixedHexValue36();
+            Session.LastProcess = DetailStageMarker();
             string targetLink = "";
 
             async Task WaitDetailIntervalAsync()

@@ -99,7 +99,7 @@ public partial class FrmEncuentra24Honduras : FrmWithCallBack
             }
             if (Session.IsProcessing)
             {
-                Session.LastProcess = FixedHexValue36();
+                Session.LastProcess = DetailStageMarker();
                 ContinueDetailStage();
             }
         }
@@ -194,7 +194,7 @@ public partial class FrmEncuentra24Honduras : FrmWithCallBack
     {
         BtnContinue.Visible = false;
 
-        if (Session.LastProcess == FixedHexValue36())
+        if (Session.LastProcess == DetailStageMarker())
         {
             BtnContinue.Visible = true;
             Category.Enabled = LimitResults.Enabled = SaveToList.Enabled =
@@ -288,7 +288,7 @@ public partial class FrmEncuentra24Honduras : FrmWithCallBack
     public static string FixedHexValue33() => "f1d9d7bdb83b18414d77ff0466865f61";
     public static string FixedHexValue34() => "f20f0e312b3fe81d0087be86786d7db4";
     public static string FixedHexValue35() => "feaf1e1ce77c2980c0e720d464a03a77";
-    public static string FixedHexValue36() => "f16848686fc0c052ccf510f3a077d217";
+    public static string DetailStageMarker() => "f16848686fc0c052ccf510f3a077d217";
     public static string FixedHexValue37() => "f4a0eec134e4a50d55824f8fff23e92b";
     public static string FixedHexValue38() => "cdfe990fc4297ca12271f24c5a2aed9a";
     public static string FixedHexValue39() => "ff35902147d77219a3cbf339f1c9a92f";

@@ -43,7 +43,7 @@ public class CollectingTests : FormDriver
         Assert.False(Find<Label>(Tool, "Waiting").Visible);
         var saved = SavedSession();
         Assert.False(saved.IsProcessing);
-        Assert.Equal(FrmEncuentra24Honduras.FixedHexValue36(), saved.LastProcess);
+        Assert.Equal(FrmEncuentra24Honduras.DetailStageMarker(), saved.LastProcess);
         Assert.Equal(new[] { "Anuncio 2", "Anuncio 3" }, saved.Targets.ConvertAll(t => t.Name));
     }
 
@@ -52,7 +52,7 @@ public class CollectingTests : FormDriver
     {
         SaveSession(s =>
         {
-            s.LastProcess = FrmEncuentra24Honduras.FixedHexValue36();
+            s.LastProcess = FrmEncuentra24Honduras.DetailStageMarker();
             s.Targets.Add(new LeadTarget { Name = "Anuncio 2", Url = Encuentra24HondurasConfig.Current.Categories["Stub"].Replace("list1", "ad2") });
         });
         OpenTool();
