@@ -59,7 +59,7 @@ namespace Obsalin
             this.IsSaveOnlyHasPhone.CheckedChanged += this.IsSaveOnlyHasPhone_CheckedChanged;
             this.BtnReset.Click += this.BtnReset_Click;
             this.btnOK.Click += this.btnOK_Click;
-            this.Load += this.FrmInstagramSetting_Load;
+            this.Load += this.FrmEncuentra24HondurasSetting_Load;
 
             this.ClientSize = new Size(600, 440);
             this.StartPosition = FormStartPosition.CenterParent;

@@ -74,7 +74,7 @@ namespace Obsalin
             if (this.SdhInit) this.SetFilterPhoneInitial();
         }
 
-        private void FrmInstagramSetting_Load(object sender, EventArgs e)
+        private void FrmEncuentra24HondurasSetting_Load(object sender, EventArgs e)
         {
             this.SetCfg(this.Session.Settings);
             this.SdhInit = true;
@@ -147,7 +147,7 @@ namespace Obsalin
             }
             catch (Exception ex)
             {
-                App.Debug("FrmFacebookSetting.btnOK_Click: " + id + ", message=" + ex.Message, "굈굯굧굮");
+                App.Debug("FrmEncuentra24HondurasSetting.btnOK_Click: " + id + ", message=" + ex.Message, "굈굯굧굮");
                 before.Adapt(this.Session.Settings);
                 this.DialogResult = DialogResult.None;
                 MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -227,7 +227,7 @@ namespace Obsalin
             }
             catch (Exception ex)
             {
-                App.Debug("FrmFacebookSetting.SetFilterPhoneInitial: " + ex.Message, "ɟɨɨɵɨ");
+                App.Debug("FrmEncuentra24HondurasSetting.SetFilterPhoneInitial: " + ex.Message, "ɟɨɨɵɨ");
             }
 
             this.FilterPhoneInitialInfo.Text = text + "䦸䦶" + ScrapeMessages.Current.PhoneInitial;
