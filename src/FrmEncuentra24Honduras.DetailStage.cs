@@ -88,10 +88,10 @@ namespace Obsalin
                         await WaitDetailIntervalAsync();
                         continue;
                     }
-                    var NameSection = await WebView2Helper.FindElementSafe(Driver, Config.Name_Element, true);
-                    if (NameSection != null)
+                    var nameNode = await WebView2Helper.FindElementSafe(Driver, Config.Name_Element, true);
+                    if (nameNode != null)
                     {
-                        lead.Website = await NameSection.EvaluateFunctionAsync<string>(Module1.SERT("ᯮ᮫᮶᮵᮫ᯮᮥᯣ\u1BF9ᯮᯭ", 674306955), NameSection);
+                        lead.Website = await nameNode.EvaluateFunctionAsync<string>(Module1.SERT("ᯮ᮫᮶᮵᮫ᯮᮥᯣ\u1BF9ᯮᯭ", 674306955), nameNode);
                     }
                     step = 9;
                     var photoImg = await WebView2Helper.FindElementSafe(Driver, Config.Photo_Element, true);
@@ -100,18 +100,18 @@ namespace Obsalin
                         lead.Photo = await photoImg.EvaluateFunctionAsync<string>(ScriptConst.GetImageSrc, photoImg);
                     }
                     step = 10;
-                    var link = await WebView2Helper.FindElementSafe(Driver, Module1.SERT("☳☳♯♬♽♲♇♜♿♰♽♯♯☡☻♩♯♹♮☱♲♽♱♹☻♁", 2084709916), true);
-                    if (link != null)
+                    var nameLink = await WebView2Helper.FindElementSafe(Driver, Module1.SERT("☳☳♯♬♽♲♇♜♿♰♽♯♯☡☻♩♯♹♮☱♲♽♱♹☻♁", 2084709916), true);
+                    if (nameLink != null)
                     {
-                        lead.Name = await link.EvaluateFunctionAsync<string>(ScriptConst.GetTextHref, link);
+                        lead.Name = await nameLink.EvaluateFunctionAsync<string>(ScriptConst.GetTextHref, nameLink);
                     }
                     step = 11;
                     var phoneNode = await WebView2Helper.FindElementSafe(Driver, Config.Phone_Element, true);
                     if (phoneNode != null)
                     {
                         await phoneNode.ScrollIntoViewIfNeededAsync();
-                        string link_phone = await phoneNode.EvaluateFunctionAsync<string>("ele => ele.href", phoneNode);
-                        link_phone = link_phone.ReplaceByEmpty(new[]
+                        string phone = await phoneNode.EvaluateFunctionAsync<string>("ele => ele.href", phoneNode);
+                        phone = phone.ReplaceByEmpty(new[]
                         {
                             Module1.SERT("⟌", 51455969),
                             Module1.SERT("砷", 1526888476),
@@ -123,9 +123,9 @@ namespace Obsalin
                         });
                         string phonePrefix = StringHelper.GetBetween(Session.Settings.PhoneFormat, Module1.SERT("덤", 1523692367), Module1.SERT("ꮪ", 1458809731));
                         var phoneRegex = new Regex(Regex.Escape(phonePrefix ?? ""));
-                        if (!string.IsNullOrEmpty(link_phone))
+                        if (!string.IsNullOrEmpty(phone))
                         {
-                            lead.Phone = phoneRegex.Replace(link_phone, Module1.SERT("暺", 1626236554), 1);
+                            lead.Phone = phoneRegex.Replace(phone, Module1.SERT("暺", 1626236554), 1);
                         }
                     }
                     step = 12;
@@ -171,33 +171,33 @@ namespace Obsalin
                         lead.Rating = await starNode.EvaluateFunctionAsync<string>(Module1.SERT("", 892690814), starNode);
                     }
                     step = 14;
-                    var MapNode = await WebView2Helper.FindElementSafe(Driver, Config.Map_Element, true);
-                    if (MapNode != null)
+                    var mapNode = await WebView2Helper.FindElementSafe(Driver, Config.Map_Element, true);
+                    if (mapNode != null)
                     {
-                        string link_loc = await MapNode.EvaluateFunctionAsync<string>(ScriptConst.GetLocationHref, MapNode);
-                        link_loc = StringHelper.GetBetween(link_loc, Module1.SERT("ㅪㄽㅱ", 1507340620), Module1.SERT("鎲鏮", 611554196));
-                        lead.Longitude = link_loc.Split(Module1.SERT("玒", 1376023486), StringSplitOptions.None).LastOrDefault();
-                        lead.Latitude = link_loc.Split(Module1.SERT("覟", 100108723), StringSplitOptions.None).FirstOrDefault();
+                        string mapLink = await mapNode.EvaluateFunctionAsync<string>(ScriptConst.GetLocationHref, mapNode);
+                        mapLink = StringHelper.GetBetween(mapLink, Module1.SERT("ㅪㄽㅱ", 1507340620), Module1.SERT("鎲鏮", 611554196));
+                        lead.Longitude = mapLink.Split(Module1.SERT("玒", 1376023486), StringSplitOptions.None).LastOrDefault();
+                        lead.Latitude = mapLink.Split(Module1.SERT("覟", 100108723), StringSplitOptions.None).FirstOrDefault();
                     }
                     step = 15;
-                    var AddressNode = await WebView2Helper.FindElementSafe(Driver, Config.Address_Element, true);
-                    if (AddressNode != null)
+                    var addressNode = await WebView2Helper.FindElementSafe(Driver, Config.Address_Element, true);
+                    if (addressNode != null)
                     {
-                        string temp_string = await AddressNode.EvaluateFunctionAsync<string>(ScriptConst.GetTextTrim, AddressNode);
-                        temp_string = temp_string.Replace(Module1.SERT("\uEEB3", 1694297785), Module1.SERT("齲", 1592237906)).Trim();
-                        lead.Address = temp_string;
+                        string address = await addressNode.EvaluateFunctionAsync<string>(ScriptConst.GetTextTrim, addressNode);
+                        address = address.Replace(Module1.SERT("\uEEB3", 1694297785), Module1.SERT("齲", 1592237906)).Trim();
+                        lead.Address = address;
                     }
                     step = 16;
-                    var ScrollElementOpenHour = await WebView2Helper.FindElementSafe(Driver, Config.Scroll_Area_Element, true);
-                    if (ScrollElementOpenHour != null)
+                    var openHoursNode = await WebView2Helper.FindElementSafe(Driver, Config.Scroll_Area_Element, true);
+                    if (openHoursNode != null)
                     {
-                        string openHours = await ScrollElementOpenHour.EvaluateFunctionAsync<string>(Module1.SERT("⺔⻑⻌⻏⻑⺔⻟⺘⺟⺟⺔⺃⺥⺔⺉⺅", 1838427889), ScrollElementOpenHour);
+                        string openHours = await openHoursNode.EvaluateFunctionAsync<string>(Module1.SERT("⺔⻑⻌⻏⻑⺔⻟⺘⺟⺟⺔⺃⺥⺔⺉⺅", 1838427889), openHoursNode);
                         openHours = openHours.Replace(Module1.SERT("㸖", 567098911), Module1.SERT("ﹸ", 561970768)).Replace(Module1.SERT("\uEEA5", 116321967), Module1.SERT("喏", 1640125862));
                         openHours = openHours + Module1.SERT("䱧", 168447054);
                         lead.OpenHours = openHours;
                     }
                     step = 17;
-                    if (MapNode == null)
+                    if (mapNode == null)
                     {
                         var locationLinkNode = await WebView2Helper.FindElementSafe(Driver, Module1.SERT("⼴⼴⽷⽲⼴⽺⽀⽸⽴⽵⽯⽺⽲⽵⽨⼳⽛⽳⽩⽾⽽⼷⼼⽯⽺⽹⼴⽶⽺⽫⼼⼲⽆", 587738907), true);
                         if (locationLinkNode != null)
@@ -208,11 +208,11 @@ namespace Obsalin
                             var textNodeAddress = await WebView2Helper.FindElementSafe(Driver, "", true);
                             if (textNodeAddress != null)
                             {
-                                string link_temp_location = await textNodeAddress.EvaluateFunctionAsync<string>(Module1.SERT("", 1293573494), textNodeAddress);
-                                lead.Location = link_temp_location;
-                                link_temp_location = StringHelper.GetBetween(link_temp_location, Module1.SERT("൞\u0D0D\u0D0D൜", 412290401), Module1.SERT("檇櫛", 1055353505));
-                                lead.Longitude = link_temp_location.Split(Module1.SERT("텙", 183947637), StringSplitOptions.None).LastOrDefault();
-                                lead.Latitude = link_temp_location.Split(Module1.SERT("릓", 1088076223), StringSplitOptions.None).FirstOrDefault();
+                                string locationLink = await textNodeAddress.EvaluateFunctionAsync<string>(Module1.SERT("", 1293573494), textNodeAddress);
+                                lead.Location = locationLink;
+                                locationLink = StringHelper.GetBetween(locationLink, Module1.SERT("൞\u0D0D\u0D0D൜", 412290401), Module1.SERT("檇櫛", 1055353505));
+                                lead.Longitude = locationLink.Split(Module1.SERT("텙", 183947637), StringSplitOptions.None).LastOrDefault();
+                                lead.Latitude = locationLink.Split(Module1.SERT("릓", 1088076223), StringSplitOptions.None).FirstOrDefault();
                             }
                         }
                     }
