@@ -110,7 +110,7 @@ namespace Obsalin
                     if (phoneNode != null)
                     {
                         await phoneNode.ScrollIntoViewIfNeededAsync();
-                        string phone = await phoneNode.EvaluateFunctionAsync<string>("ele => ele.href", phoneNode);
+                        string phone = await phoneNode.EvaluateFunctionAsync<string>(ScriptConst.GetLocationHref, phoneNode);
                         phone = phone.ReplaceByEmpty(new[]
                         {
                             Module1.SERT("⟌", 51455969),
