@@ -10,7 +10,7 @@ namespace Obsalin
     public partial class FrmEncuentra24HondurasSetting : UIEditForm
     {
         private AppSession Session = null;
-        private bool SdhInit;
+        private bool IsLoaded;
         private IContainer components = null;
         private UITabControl Tab1;
         private TabPage TabOptions;
@@ -71,13 +71,13 @@ namespace Obsalin
         private void PhoneFormat_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.Session.Settings.PhoneFormat = this.PhoneFormat.Text;
-            if (this.SdhInit) this.SetFilterPhoneInitial();
+            if (this.IsLoaded) this.SetFilterPhoneInitial();
         }
 
         private void FrmEncuentra24HondurasSetting_Load(object sender, EventArgs e)
         {
             this.SetCfg(this.Session.Settings);
-            this.SdhInit = true;
+            this.IsLoaded = true;
             this.SetFilterPhoneInitial();
         }
 
@@ -156,7 +156,7 @@ namespace Obsalin
 
         private void FilterPhoneInitial_TextChanged(object sender, EventArgs e)
         {
-            if (this.SdhInit) this.SetFilterPhoneInitial();
+            if (this.IsLoaded) this.SetFilterPhoneInitial();
         }
 
         #endregion
